@@ -1,3 +1,5 @@
+using BRITETO.Printer.Core;
+
 namespace BRITETO.Printer
 {
     /// <summary>此类支持DT系列的打印机;DT210,DT230</summary>

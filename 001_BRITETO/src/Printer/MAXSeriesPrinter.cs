@@ -1,3 +1,5 @@
+using BRITETO.Printer.Core;
+
 namespace BRITETO.Printer
 {
     /// <summary>此类支持MAX系列的打印机;MAX80I,MAX80II,MAX80III</summary>

@@ -1,3 +1,5 @@
+using BRITETO.Printer.Core;
+
 namespace BRITETO.Printer
 {
     /// <summary>此类支持PT562系列的打印机</summary>
