@@ -1,4 +1,4 @@
-using CommonComponents;
+using BRITETO.ProvideBase;
 using System;
 using System.Threading;
 using System.Windows.Forms;
@@ -124,7 +124,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             catch (Exception ex)
             {
-                CommonComponents.CurrentProvider.ExceptionHandler.ProcessException(this, ex);
+                CurrentProvider.ExceptionHandler.ProcessException(this, ex);
             }
             finally
             {
@@ -148,7 +148,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             catch (Exception ex)
             {
-                CommonComponents.CurrentProvider.ExceptionHandler.ProcessException(this, ex);
+                CurrentProvider.ExceptionHandler.ProcessException(this, ex);
             }
             finally
             {

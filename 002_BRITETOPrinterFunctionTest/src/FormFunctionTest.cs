@@ -1415,6 +1415,7 @@ namespace BRITETO.Printer.FunctionTest
         {
             this.printer = PrinterUtility.CreatePrinterObject(this.ucPrinterListWithConfigure1.GetCurrentPrinterType());
             this.printer.SetPortsettings(this.ucPrinterListWithConfigure1.GetCurrentPortSettings());
+            constFrmLocalization.gPrinter = this.printer;
             this.CheckButtonRightsByPrinterType();
         }
 

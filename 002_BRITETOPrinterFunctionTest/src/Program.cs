@@ -2,6 +2,7 @@ using System;
 using System.Threading;
 using System.Windows.Forms;
 using BRITETO.Printer.Core;
+using BRITETO.ProvideBase;
 
 namespace BRITETO.Printer.FunctionTest
 {

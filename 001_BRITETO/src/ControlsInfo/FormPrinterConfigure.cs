@@ -6,7 +6,7 @@ using BRITETO.Printer;
 namespace BRITETO.ControlsInfo.Res
 {
     /// <summary>
-    /// Configure part of the printer list: a model from GlobalConst.AllPrinter and its port, a COM
+    /// Configure part of the printer list: a model from GlobalConst.AllPrinter (chosen or typed) and its port, a COM
     /// port with its baud rate or an LPT port. The port name can be typed, so a device path works.
     /// </summary>
     public class FormPrinterConfigure : Form
@@ -50,7 +50,8 @@ namespace BRITETO.ControlsInfo.Res
             resources.ApplyResources(this.lblModel, "lblModel");
             this.lblModel.Name = "lblModel";
             resources.ApplyResources(this.cmbModel, "cmbModel");
-            this.cmbModel.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.cmbModel.AutoCompleteMode = System.Windows.Forms.AutoCompleteMode.SuggestAppend;
+            this.cmbModel.AutoCompleteSource = System.Windows.Forms.AutoCompleteSource.ListItems;
             this.cmbModel.Name = "cmbModel";
             resources.ApplyResources(this.rdoCOM, "rdoCOM");
             this.rdoCOM.Name = "rdoCOM";
@@ -145,10 +146,10 @@ namespace BRITETO.ControlsInfo.Res
             this.cmbBaudRate.Enabled = this.rdoCOM.Checked;
         }
 
-        /// <summary>Closes with OK only when a model is chosen and a port name is given.</summary>
+        /// <summary>Closes with OK only when a listed model is chosen or typed and a port name is given.</summary>
         private void btnOK_Click(object sender, EventArgs e)
         {
-            if (this.cmbModel.SelectedIndex != -1 && this.PortName != "")
+            if (this.cmbModel.Items.Contains(this.Model) && this.PortName != "")
             {
                 this.DialogResult = DialogResult.OK;
             }

@@ -106,7 +106,14 @@ namespace BRITETO.EntLib.Ports
         {
             if (this.stream != null)
             {
-                this.stream.Dispose();
+                try
+                {
+                    this.stream.Dispose();
+                }
+                catch (IOException)
+                {
+                    // 写失败的数据在Dispose时再写一次; 那个错误Write已经报过了
+                }
                 this.stream = null;
             }
         }
