@@ -24,7 +24,8 @@ Commands answered (anything else is logged as raw bytes and ignored):
       69 print NV image, 83 store download image, 85 print download image;
     DC2 ( A set / DC2 ( B get vendor values (cut beep, boot language, AD, ADF, ID, serial number,
       network, MAC, DIP, USB mode, paper width, label style, black mark, GS ( F values, code page);
-    DC2 W, DC2 V, DC2 0 test pages, DC2 R factory restore, DC2 DLE n buzzer volume, GS u U 0xAA FW update.
+    DC2 W, DC2 V, DC2 0 test pages, ESC ESC 4 block print, DC2 R factory restore, DC2 DLE n buzzer
+      volume, GS u U 0xAA FW update.
   star mode only: ESC ACK SOH status (7 bytes), ESC ESC 0x80 n and GS RS { } n frames.
   tsc mode only (text lines ending in LF): ESC ! ? status; ~!I code page; SIZE, GAP, CLS, DIRECTION,
     TEXT, BARCODE, QRCODE, BAR, BOX, PRINT, SELFTEST, DENSITY, SPEED; CODEPAGE n (stored);
@@ -74,7 +75,8 @@ ESC_FIXED = {
     b'\x1d\x67\x32': (6, 'GS g 2'), b'\x12\x28\x42': (6, 'DC2 ( B get'),
     b'\x12\x57': (2, 'DC2 W barcode test page'), b'\x12\x56': (2, 'DC2 V block print'),
     b'\x12\x30': (2, 'DC2 0 code page test page'), b'\x12\x52': (2, 'DC2 R factory restore'),
-    b'\x12\x10': (3, 'DC2 DLE buzzer volume'), b'\x1d\x75\x55\xaa': (4, 'FW update mode')}
+    b'\x12\x10': (3, 'DC2 DLE buzzer volume'), b'\x1d\x75\x55\xaa': (4, 'FW update mode'),
+    b'\x1b\x1b\x04': (3, 'ESC ESC 4 block print')}
 STAR_FIXED = {b'\x1b\x06\x01': (3, 'ESC ACK SOH status'), b'\x1b\x1b\x80': (4, 'Star frame ESC ESC 0x80'),
               b'\x1d\x1e\x7b\x7d': (5, 'Star frame GS RS { }')}
 TSC_FIXED = {b'\x1b!?': (3, 'ESC ! ? status'), b'~!I': (3, '~!I code page')}

@@ -102,6 +102,7 @@ namespace BRITETO.Tests
         public static List<Form> Run(Action action, params Action<Form>[] handlers)
         {
             var seen = new List<Form>();
+            Exception failure = null;
             var before = Application.OpenForms.Cast<Form>().ToList();
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += delegate
@@ -116,11 +117,17 @@ namespace BRITETO.Tests
                 }
                 timer.Stop();
                 try { handlers[seen.Count - 1](form); }
-                finally { timer.Start(); }
+                catch (Exception e)
+                {
+                    failure = failure ?? e;
+                    Close(form);
+                }
+                timer.Start();
             };
             timer.Start();
             try { action(); }
             finally { timer.Dispose(); }
+            if (failure != null) throw new Exception("a window handler failed", failure);
             Assert.True(seen.Count == handlers.Length, "windows shown: " + string.Join(", ", seen.Select(Describe)));
             return seen;
         }
