@@ -3,6 +3,7 @@ using System.IO;
 using System.Text;
 using System.Windows.Forms;
 using BRITETO.Printer.FunctionTest;
+using BRITETO.PrinterSetting;
 using BRITETO.ProvideBase;
 
 namespace BRITETO.Printer.Settings
@@ -22,8 +23,6 @@ namespace BRITETO.Printer.Settings
         private System.Windows.Forms.Button btnDownload;
         private System.Windows.Forms.Button btnClose;
 
-        /// <summary>GS I 67: the printer's model name, reply 5F name 00</summary>
-        private static readonly byte[] GetModel = { 0x1d, 0x49, 67 };
 
         BasePrinter printer;
         string what;
@@ -123,20 +122,6 @@ namespace BRITETO.Printer.Settings
             this.Text += " " + this.what;
         }
 
-        /// <summary>Asks the printer its model name (GS I 67); "" when it does not answer.</summary>
-        internal static string AskModel(BasePrinter printer)
-        {
-            byte[] reply = new byte[64];
-            printer.WriteData(GetModel, GetModel.Length);
-            int len = printer.ReadDataS(ref reply, 0, reply.Length);
-            if (len < 2 || reply[0] != 0x5f)
-            {
-                return "";
-            }
-            int end = Array.IndexOf(reply, (byte)0, 1);
-            return Encoding.ASCII.GetString(reply, 1, ((end < 0) ? len : end) - 1);
-        }
-
         private void btnBrowse_Click(object sender, EventArgs e)
         {
             using (OpenFileDialog dialog = new OpenFileDialog())
@@ -169,7 +154,7 @@ namespace BRITETO.Printer.Settings
                 if (!this.tsc)
                 {
                     // Models in these lists take bigger packets; an unknown model gets 512 bytes.
-                    string model = "," + AskModel(this.printer) + ",";
+                    string model = "," + PrinterQuery.ReadInfo(this.printer, 67) + ",";
                     if (GlobalConst.OnePackegIs4096.IndexOf(model) != -1)
                     {
                         packet = 4096;

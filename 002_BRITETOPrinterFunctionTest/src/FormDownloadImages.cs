@@ -4,7 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Text;
 using System.Windows.Forms;
-using BRITETO.Printer.Settings;
+using BRITETO.PrinterSetting;
 using BRITETO.ProvideBase;
 
 namespace BRITETO.Printer.FunctionTest
@@ -159,7 +159,7 @@ namespace BRITETO.Printer.FunctionTest
                 }
                 // Under TSC the model can't be asked; the width is then the 80 mm one.
                 bool isTsc = (this.protocol == this.printer.TSC_Protocol);
-                string model = isTsc ? "" : FormDownloadFonts.AskModel(this.printer);
+                string model = isTsc ? "" : PrinterQuery.ReadInfo(this.printer, 67);
                 int dots = (GlobalConst.Use58mm.IndexOf("," + model + ",") != -1) ? 384 : 576;
                 List<byte[]> commands = new List<byte[]>();
                 List<string> keyCodes = new List<string>();

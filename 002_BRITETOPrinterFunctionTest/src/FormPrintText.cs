@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
-using BRITETO.ControlsInfo.Res;
+using BRITETO.PrinterSetting;
 using BRITETO.ProvideBase;
 
 namespace BRITETO.Printer.FunctionTest
@@ -108,11 +108,11 @@ namespace BRITETO.Printer.FunctionTest
         {
             try
             {
-                // do_Click hands over only the printer: the model comes from the main window's
-                // printer list, and only two-protocol models are asked which protocol they speak.
-                string model = SelectedModel();
-                bool tsc = model != null && GlobalConst.HaveTwoProtocol.IndexOf(model) != -1 && printer.IsESCProtocol() == printer.TSC_Protocol;
-                bool qr = model == null || GlobalConst.NCapQRCode.IndexOf(model) == -1;
+                // do_Click hands over only the printer: it is asked which protocol it speaks and,
+                // under ESC, its model (GS I 67), since some models print no QR code.
+                bool tsc = printer.IsESCProtocol() == printer.TSC_Protocol;
+                string model = tsc ? null : PrinterQuery.ReadInfo(printer, 67);
+                bool qr = model == null || GlobalConst.NCapQRCode.IndexOf("," + model + ",") == -1;
                 Encoding enc = this.isUS ? Encoding.ASCII : Encoding.GetEncoding("GB18030");
                 string[] text = this.isUS ? TextUS : TextZH;
                 if (tsc)
@@ -167,30 +167,6 @@ namespace BRITETO.Printer.FunctionTest
                 "BARCODE 20,170,\"128\",60,1,0,2,2,\"" + BarcodeData + "\"\r\n";
             if (qr) label += "QRCODE 20,270,M,4,A,0,\"" + QRData + "\"\r\n";
             return label + "PRINT 1,1\r\n";
-        }
-
-        /// <summary>",MODEL," of the printer selected in the main window's list; null when none is open</summary>
-        private static string SelectedModel()
-        {
-            foreach (Form form in Application.OpenForms)
-            {
-                ucPrinterListWithConfigure list = FindList(form);
-                if (list != null && list.SelectedPrinter())
-                {
-                    return "," + list.GetCurrentPrinterType() + ",";
-                }
-            }
-            return null;
-        }
-
-        private static ucPrinterListWithConfigure FindList(Control parent)
-        {
-            foreach (Control control in parent.Controls)
-            {
-                ucPrinterListWithConfigure list = control as ucPrinterListWithConfigure ?? FindList(control);
-                if (list != null) return list;
-            }
-            return null;
         }
 
         private void btnClose_Click(object sender, EventArgs e)

@@ -96,8 +96,6 @@ namespace BRITETO.PrinterSetting
         private static readonly byte[] SETUP_OUT = { 0x1d, 0x28, 0x45, 4, 0, 2, 0x4f, 0x55, 0x54 };
         /// <summary>GS ( E fn 6 a: read setting a (the last byte); reply 37 27 a 1F d d d 00</summary>
         private static readonly byte[] SETUP_READ = { 0x1d, 0x28, 0x45, 2, 0, 6, 0 };
-        /// <summary>GS I 67: the printer's model name; reply 5F name 00</summary>
-        private static readonly byte[] MODEL_NAME = { 0x1d, 0x49, 67 };
         private const byte DENSITY = 0x05, SPEED = 0x06, EMULATION = 0x70;
 
         /// <summary>The protocol in use: set by the caller before, a changed emulation after</summary>
@@ -160,15 +158,8 @@ namespace BRITETO.PrinterSetting
             {
                 return true;
             }
-            byte[] reply = new byte[64];
-            this.printer.WriteData(MODEL_NAME, MODEL_NAME.Length);
-            int n = this.printer.ReadDataS(ref reply, 0, reply.Length);
-            if (n < 2 || reply[0] != 0x5f)
-            {
-                return false;
-            }
-            string model = Encoding.ASCII.GetString(reply, 1, n - 1).TrimEnd('\0');
-            return GlobalConst.HaveTwoProtocol.IndexOf("," + model + ",") != -1;
+            string model = PrinterQuery.ReadInfo(this.printer, 67);
+            return model != null && GlobalConst.HaveTwoProtocol.IndexOf("," + model + ",") != -1;
         }
 
         /// <summary>Reads one setting into its combo (item = value - first); Tag keeps what was read.</summary>

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using System.Windows.Forms;
-using BRITETO.ControlsInfo.Res;
 using BRITETO.Printer;
 using BRITETO.Printer.FunctionTest;
 using Xunit;
@@ -10,19 +9,6 @@ namespace BRITETO.Tests
     /// <summary>Complex test, print text and code page test print against the stand-in.</summary>
     public class PrintDialogTests
     {
-        /// <summary>A window with the printer list, the model selected, as the main window holds it.</summary>
-        private static Form MainList(string model, string link)
-        {
-            var host = new Form();
-            var list = new ucPrinterListWithConfigure();
-            host.Controls.Add(list);
-            host.Show();
-            list.dtPrinters.Rows.Clear();
-            list.dtPrinters.Rows.Add("1", model, "LPT", link, "", model + " | " + link);
-            list.lstPrinter.SelectedIndex = 0;
-            return host;
-        }
-
         private static void Print(Form dialog)
         {
             Ui.Run(() => dialog.ShowDialog(), f => { Ui.Click(f, "btnPrint"); Ui.Click(f, "btnClose"); });
@@ -32,7 +18,6 @@ namespace BRITETO.Tests
         public void ComplexTestPrintsStylesBarcodeQrInChineseThenFeedsAndCuts()
         {
             using (var stand = new StandIn("--model", "TP806"))
-            using (MainList("TP806", stand.Link))
             {
                 BasePrinter printer = stand.Printer("TP806");
                 var text = new FormPrintText2(false);
@@ -46,7 +31,6 @@ namespace BRITETO.Tests
                 {
                     Assert.Contains(style, log);
                 }
-                Assert.DoesNotContain("10 04 01", log);             // a one-protocol model is not asked
                 Assert.False(printer.IsPortOpen);
             }
         }
@@ -57,8 +41,7 @@ namespace BRITETO.Tests
         [InlineData("esc", "DL-581PW", "GS V cut", null)]          // NCapQRCode: no QR code
         public void ComplexTestFollowsProtocolAndQrCapability(string mode, string model, string end, string qr)
         {
-            using (var stand = new StandIn("--mode", mode))
-            using (MainList(model, stand.Link))
+            using (var stand = new StandIn("--mode", mode, "--model", model))
             {
                 var text = new FormPrintText2(true);
                 text.SetPrinter(stand.Printer(model));
