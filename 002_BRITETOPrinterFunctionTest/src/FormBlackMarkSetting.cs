@@ -1,6 +1,7 @@
 using System;
 using System.Globalization;
 using System.Windows.Forms;
+using BRITETO.PrinterSetting;
 
 namespace BRITETO.Printer.FunctionTest
 {
@@ -132,9 +133,9 @@ namespace BRITETO.Printer.FunctionTest
         {
             this.txtPrintStart.ReadOnly = !this.IsFactory;
             this.txtCut.ReadOnly = !this.IsFactory;
-            byte[] mode = FormDC2Choice.Dc2Get(this.printer, MARK_MODE, 1);
-            byte[] offsets = FormDC2Choice.Dc2Get(this.printer, MARK_OFFSETS, 6);
-            if (mode == null || offsets == null)
+            byte[] mode = PrinterQuery.Get(this.printer, MARK_MODE);
+            byte[] offsets = PrinterQuery.Get(this.printer, MARK_OFFSETS);
+            if (mode.Length < 1 || offsets.Length < 6)
             {
                 MessageBox.Show(MyResources.ReciveDataError);
                 return;
@@ -173,7 +174,7 @@ namespace BRITETO.Printer.FunctionTest
                 MessageBox.Show(string.Format(MyResources.blackMarkOffsetOutOfRange, MAX_OFFSET));
                 return;
             }
-            FormDC2Choice.Dc2Set(this.printer, MARK_MODE, (byte)(this.chkBlackMark.Checked ? 1 : 0));
+            PrinterQuery.Set(this.printer, MARK_MODE, new byte[] { (byte)(this.chkBlackMark.Checked ? 1 : 0) });
             if (this.IsFactory)
             {
                 this.printer.SendSimpleCommand(Adjustment(1, start));

@@ -2,6 +2,7 @@ using System;
 using System.Globalization;
 using System.Text;
 using System.Windows.Forms;
+using BRITETO.PrinterSetting;
 
 namespace BRITETO.Printer.FunctionTest
 {
@@ -143,8 +144,8 @@ namespace BRITETO.Printer.FunctionTest
                 string page = Encoding.ASCII.GetString(reply, 0, this.printer.ReadDataS(ref reply, 0, reply.Length)).Trim();
                 return page.Length > 0 ? page : null;
             }
-            byte[] value = FormDC2Choice.Dc2Get(this.printer, ESC_CODEPAGE, 1);
-            return value == null ? null : value[0].ToString();
+            byte[] value = PrinterQuery.Get(this.printer, ESC_CODEPAGE);
+            return value.Length == 0 ? null : value[0].ToString();
         }
 
         private void btnSet_Click(object sender, EventArgs e)

@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using BRITETO.PrinterSetting;
 
 namespace BRITETO.Printer.FunctionTest
 {
@@ -117,33 +118,11 @@ namespace BRITETO.Printer.FunctionTest
             this.printer = print;
         }
 
-        /// <summary>
-        /// DC2 ( B: 12 28 42 01 00 fn. The printer answers with the bytes stored under fn; null
-        /// unless all count bytes came.
-        /// </summary>
-        internal static byte[] Dc2Get(BasePrinter printer, byte function, int count)
-        {
-            byte[] reply = new byte[count];
-            printer.SendSimpleCommand(new byte[] { 0x12, 0x28, 0x42, 0x01, 0x00, function });
-            return printer.ReadDataS(ref reply, 0, count) == count ? reply : null;
-        }
-
-        /// <summary>
-        /// DC2 ( A: 12 28 41 pL pH fn d1..dk, pL + 256 * pH = 1 + k. Stores d1..dk under fn.
-        /// </summary>
-        internal static void Dc2Set(BasePrinter printer, byte function, params byte[] data)
-        {
-            byte[] command = new byte[6 + data.Length];
-            new byte[] { 0x12, 0x28, 0x41, (byte)(data.Length + 1), (byte)((data.Length + 1) >> 8), function }.CopyTo(command, 0);
-            data.CopyTo(command, 6);
-            printer.SendSimpleCommand(command);
-        }
-
         private void FormDC2Choice_Load(object sender, EventArgs e)
         {
             // No reply, or a value none of the items stands for, leaves the combo unselected.
-            byte[] reply = Dc2Get(this.printer, this.function, 1);
-            this.cmbValue.SelectedIndex = reply == null ? -1 : Array.IndexOf(this.values, reply[0]);
+            byte[] reply = PrinterQuery.Get(this.printer, this.function);
+            this.cmbValue.SelectedIndex = reply.Length == 0 ? -1 : Array.IndexOf(this.values, reply[0]);
             if (this.cmbValue.SelectedIndex < 0)
             {
                 MessageBox.Show(MyResources.ReciveDataError);
@@ -157,7 +136,7 @@ namespace BRITETO.Printer.FunctionTest
                 MessageBox.Show(MyResources.chooseValueFirst);
                 return;
             }
-            Dc2Set(this.printer, this.function, this.values[this.cmbValue.SelectedIndex]);
+            PrinterQuery.Set(this.printer, this.function, new byte[] { this.values[this.cmbValue.SelectedIndex] });
             MessageBox.Show(MyResources.sendCodeSuccess);
         }
 

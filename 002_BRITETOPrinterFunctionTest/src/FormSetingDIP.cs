@@ -1,5 +1,6 @@
 using System;
 using System.Windows.Forms;
+using BRITETO.PrinterSetting;
 using BRITETO.ProvideBase;
 
 namespace BRITETO.Printer.FunctionTest
@@ -93,10 +94,8 @@ namespace BRITETO.Printer.FunctionTest
         }
         #endregion
 
-        /// <summary>DC2 ( B fn 'D': read the DIP byte (reply 1 byte)</summary>
-        private static readonly byte[] GET_DIP = { 0x12, 0x28, 0x42, 1, 0, 0x44 };
-        /// <summary>DC2 ( A fn 'D' n: write the DIP byte (the last byte)</summary>
-        private static readonly byte[] SET_DIP = { 0x12, 0x28, 0x41, 2, 0, 0x44, 0 };
+        /// <summary>DC2 function 'D': the DIP switches as one byte, bit i = switch i + 1</summary>
+        private const byte DIP = 0x44;
 
         private readonly CheckBox[] switches;
         private BasePrinter printer;
@@ -116,9 +115,8 @@ namespace BRITETO.Printer.FunctionTest
         {
             try
             {
-                byte[] reply = new byte[1];
-                this.printer.WriteData(GET_DIP, GET_DIP.Length);
-                if (this.printer.ReadDataS(ref reply, 0, 1) != 1)
+                byte[] reply = PrinterQuery.Get(this.printer, DIP);
+                if (reply.Length == 0)
                 {
                     MessageBox.Show(MyResources.ReciveDataError);
                     return;
@@ -136,17 +134,17 @@ namespace BRITETO.Printer.FunctionTest
 
         private void btnSet_Click(object sender, EventArgs e)
         {
-            byte[] cmd = (byte[])SET_DIP.Clone();
+            byte[] dip = new byte[1];
             for (int i = 0; i < 8; i++)
             {
                 if (this.switches[i].Checked)
                 {
-                    cmd[cmd.Length - 1] |= (byte)(1 << i);
+                    dip[0] |= (byte)(1 << i);
                 }
             }
             try
             {
-                this.printer.WriteData(cmd, cmd.Length);
+                PrinterQuery.Set(this.printer, DIP, dip);
                 MessageBox.Show(MyResources.SavingSettingOK);
             }
             catch (Exception ex)

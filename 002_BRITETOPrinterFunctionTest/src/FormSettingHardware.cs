@@ -164,7 +164,7 @@ namespace BRITETO.PrinterSetting
     }
 
     /// <summary>
-    /// Printer queries shared by the info dialogs: replies of the form 5F ascii 00 (GS I, GS g 2)
+    /// Printer queries shared by the dialogs: replies of the form 5F ascii 00 (GS I, GS g 2)
     /// and the vendor DC2 ( A set / DC2 ( B get key-value store.
     /// </summary>
     internal static class PrinterQuery
