@@ -29,8 +29,8 @@ Commands answered (anything else is logged as raw bytes and ignored):
   star mode only: ESC ACK SOH status (7 bytes), ESC ESC 0x80 n and GS RS { } n frames.
   tsc mode only (text lines ending in LF): ESC ! ? status; ~!I code page; SIZE, GAP, CLS, DIRECTION,
     TEXT, BARCODE, QRCODE, BAR, BOX, PRINT, SELFTEST, DENSITY, SPEED; CODEPAGE n (stored);
-    DOWNLOAD [F,]"name",size,<raw data>; ZZZCLSLEARNFLAG (reply the learn flag byte),
-    ZZZGETLEARNFLAG (flag becomes 1), ZZZDENSITYTST, ZZZDFUMODE.
+    DOWNLOAD [F,]"name",size,<raw data>; ZZZGETLEARNFLAG (reply the learn flag byte, 1 at start),
+    ZZZCLSLEARNFLAG (flag becomes 0), ZZZDENSITYTST, ZZZDFUMODE.
   every mode: GS ( E user setup: fn 1 IN, fn 2 OUT, fn 5 set values, fn 6 read a value;
     writing key 0x70 (emulation: 0 ESC, 1 TSC) switches the mode.
 """
@@ -49,7 +49,7 @@ STORE = {}                             # DC2 values by function byte
 SETUP = {}                             # GS ( E user setup values by key
 COUNTERS = {20: 0, 50: 0}              # GS g counters: 20 lines fed, 50 cuts
 NV, DOWNLOADED = {}, {}                # graphics by key code (2 bytes): (width, height, data)
-TSC = {'codepage': '437', 'learnflag': 0, 'files': {}}
+TSC = {'codepage': '437', 'learnflag': 1, 'files': {}}
 
 DC2_DEFAULTS = {
     0x63: (2048).to_bytes(2, 'little'), 0x64: (1000).to_bytes(2, 'little'), 0x69: b'ID0001',
@@ -304,11 +304,11 @@ def parse_tsc(b):
     if word == 'CODEPAGE':
         TSC['codepage'] = arg.strip()
         return end + 1, f'CODEPAGE {TSC["codepage"]} stored', b''
-    if word == 'ZZZCLSLEARNFLAG':
-        return end + 1, 'read learn flag', bytes([TSC['learnflag']])
     if word == 'ZZZGETLEARNFLAG':
-        TSC['learnflag'] = 1
-        return end + 1, 'learn: flag is 1', b''
+        return end + 1, 'read learn flag', bytes([TSC['learnflag']])
+    if word == 'ZZZCLSLEARNFLAG':
+        TSC['learnflag'] = 0
+        return end + 1, 'learn flag cleared', b''
     return end + 1, TSC_NAMES.get(word, 'unknown'), b''
 
 

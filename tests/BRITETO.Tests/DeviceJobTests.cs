@@ -235,7 +235,7 @@ namespace BRITETO.Tests
         }
 
         [Fact]
-        public void ClsLearnFlagReadsTheFlagAndWriteSetsIt()
+        public void ClsLearnFlagReadsTheFlagAndWriteClearsIt()
         {
             var texts = new List<string>();
             using (var standIn = new StandIn("--mode", "tsc"))
@@ -244,10 +244,10 @@ namespace BRITETO.Tests
                 Ui.Run(() => MainWindow.Press(form, "btnCLSLearnFlag"), flag =>
                 {
                     Ui.Click(flag, "btnRead");
-                    Assert.Equal("0", Ui.Get<TextBox>(flag, "txtFlagValue").Text);
+                    Assert.Equal("1", Ui.Get<TextBox>(flag, "txtFlagValue").Text);
                     Ui.Run(() => Ui.Click(flag, "btnWrite"), Ui.Answer(texts));
                     Ui.Click(flag, "btnRead");
-                    Assert.Equal("1", Ui.Get<TextBox>(flag, "txtFlagValue").Text);
+                    Assert.Equal("0", Ui.Get<TextBox>(flag, "txtFlagValue").Text);
                     Ui.Click(flag, "btnClose");
                 });
                 form.Close();
