@@ -130,7 +130,7 @@ namespace BRITETO.Printer.FunctionTest
                 {
                     txtBoxPrinterStatus.Text += MyResources.noPaper + "\r\n";
                 }
-                printerError = (returnChars2[0] == 0) ? true : false;
+                printerError = (returnChars2[0] & comBine[1]) > 0;
                 if (printerError)
                 {
                     txtBoxPrinterStatus.Text += MyResources.printerError + "\r\n";
@@ -157,7 +157,7 @@ namespace BRITETO.Printer.FunctionTest
             {
                 txtBoxPrinterStatus.Text += MyResources.unRecoverableError + "\r\n";
             }
-            automaticallyRecoverableError = (returnChars[0] == 0) ? true : false;
+            automaticallyRecoverableError = (returnChars[0] & comBine[1]) > 0;
             if (automaticallyRecoverableError)
             {
                 txtBoxPrinterStatus.Text += MyResources.automaticallyRecoverableError + "\r\n";

@@ -7,7 +7,7 @@ the program wrote to it. It keeps no state between runs.
 
 Start:
     python3 stubs/printer/printer.py LINK [--mode esc|tsc|star] [--paper ok|near-end|out]
-        [--cover closed|open] [--drawer closed|open] [--model NAME]
+        [--cover closed|open] [--drawer closed|open] [--error none|auto] [--model NAME]
 It opens a pseudo-terminal in raw mode, links its device at LINK (say /tmp/ttyPRN0), prints
 `ready LINK`, then prints one line per command received: `<- HEX  |TEXT|  meaning -> REPLY`.
 Configure a printer whose COM port name or LPT device is LINK. Mono's SerialPort needs
@@ -44,7 +44,7 @@ import sys
 import time
 import tty
 
-S = {}                                 # device state: mode, start, paper, cover, drawer, model
+S = {}                                 # device state: mode, start, paper, cover, drawer, error, model
 STORE = {}                             # DC2 values by function byte
 SETUP = {}                             # GS ( E user setup values by key
 COUNTERS = {20: 0, 50: 0}              # GS g counters: 20 lines fed, 50 cuts
@@ -153,10 +153,10 @@ def unknown(b, starts):
 
 
 def status(n):
-    out, cover = S['paper'] == 'out', S['cover'] == 'open'
-    bits = {1: 0x08 if out or cover else 0,
-            2: (0x04 if cover else 0) | (0x20 if out else 0),
-            3: 0,
+    out, cover, error = S['paper'] == 'out', S['cover'] == 'open', S['error'] == 'auto'
+    bits = {1: 0x08 if out or cover or error else 0,
+            2: (0x04 if cover else 0) | (0x20 if out else 0) | (0x40 if error else 0),
+            3: 0x40 if error else 0,
             4: 0x0c if S['paper'] == 'near-end' else 0x60 if out else 0}
     return bytes([0x12 | bits[n]])
 
@@ -358,10 +358,11 @@ def main():
     ap.add_argument('--paper', choices=['ok', 'near-end', 'out'], default='ok')
     ap.add_argument('--cover', choices=['closed', 'open'], default='closed')
     ap.add_argument('--drawer', choices=['closed', 'open'], default='closed')
+    ap.add_argument('--error', choices=['none', 'auto'], default='none')   # auto: an automatically recoverable error
     ap.add_argument('--model', default='POS80C')
     args = ap.parse_args()
     S.update(mode=args.mode, start=args.mode, paper=args.paper, cover=args.cover, drawer=args.drawer,
-             model=args.model)
+             error=args.error, model=args.model)
     STORE.update(DC2_DEFAULTS)
     SETUP.update({0x05: 4, 0x06: 5, 0x70: 1 if args.mode == 'tsc' else 0})
     SETUP.update({key: 0 for key in range(0x65, 0x6a)})

@@ -141,6 +141,7 @@ namespace BRITETO.Tests
         [Theory]
         [InlineData("esc", "TP806", new[] { "--paper", "out", "--cover", "open" }, new[] { "noPaper", "printerIsOffline", "coverIsOpen", "noPaper" })]
         [InlineData("esc", "TP806", new[] { "--paper", "near-end" }, new[] { "hasPaper", "paperNearEnd" })]
+        [InlineData("esc", "TP806", new[] { "--error", "auto" }, new[] { "hasPaper", "printerIsOffline", "printerError", "automaticallyRecoverableError" })]
         [InlineData("tsc", "DP-24", new[] { "--cover", "open" }, new[] { "coverIsOpen" })]
         [InlineData("tsc", "DP-24", new string[0], new[] { "IsNormal" })]
         public void PrinterStatusShowsTheStandInsFlags(string mode, string model, string[] flags, string[] expected)
