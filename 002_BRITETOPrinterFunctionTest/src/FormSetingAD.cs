@@ -287,11 +287,11 @@ namespace BRITETO.Printer.FunctionTest
             // rdoClsoeSounding
             // 
             resources.ApplyResources(rdoClsoeSounding, "rdoClsoeSounding");
+            rdoClsoeSounding.CheckedChanged += rdoClsoeSounding_CheckedChanged;
             rdoClsoeSounding.Checked = true;
             rdoClsoeSounding.Name = "rdoClsoeSounding";
             rdoClsoeSounding.TabStop = true;
             rdoClsoeSounding.UseVisualStyleBackColor = true;
-            rdoClsoeSounding.CheckedChanged += rdoClsoeSounding_CheckedChanged;
             // 
             // rdoOpenSounding
             // 
@@ -557,10 +557,10 @@ namespace BRITETO.Printer.FunctionTest
         {
             bool b=true;
             // All spaces are removed before parsing, and only 1–4094 passes. For example, "12 3"
-            // gives 123 and passes, while "4095" fails.
+            // gives 123 and passes, while "4095", "" and "abc" fail.
             txt = txt.Replace(" ", "");
-            int a = Convert.ToInt32(txt);
-            if (a <= 0 || a >= 4095)
+            int a;
+            if (!int.TryParse(txt, out a) || a <= 0 || a >= 4095)
             {
                 return false;
             }
@@ -572,16 +572,16 @@ namespace BRITETO.Printer.FunctionTest
             Write
         }
         /// <summary>
-        /// Clamps each timing box to 1–255 as the text changes. Empty becomes "1", "300" becomes
-        /// "255" and "0" becomes "1". Setting Text raises TextChanged again, and the new value
-        /// passes on that second pass.
+        /// Clamps each timing box to 1–255 as the text changes. Empty or not a whole number (such
+        /// as "1.") becomes "1", "300" becomes "255" and "0" becomes "1". Setting Text raises
+        /// TextChanged again, and the new value passes on that second pass.
         /// </summary>
         private void CheckValue(object sender, EventArgs e)
         {
             if (sender == txtSoundTime)
             {
                 //在这里，只允许输入的数量大于1
-                if (this.txtSoundTime.Text.Trim() == "")
+                if (!int.TryParse(this.txtSoundTime.Text.Trim(), out _))
                 {
                     this.txtSoundTime.Text = "1";
                     return;
@@ -600,7 +600,7 @@ namespace BRITETO.Printer.FunctionTest
             else if (sender == txtBeepingTime)
             {
                 //在这里，只允许输入的数量大于1
-                if (this.txtBeepingTime.Text.Trim() == "")
+                if (!int.TryParse(this.txtBeepingTime.Text.Trim(), out _))
                 {
                     this.txtBeepingTime.Text = "1";
                     return;
@@ -619,7 +619,7 @@ namespace BRITETO.Printer.FunctionTest
             else if (sender == txtTimeForStopBeeping)
             {
                 //在这里，只允许输入的数量大于1
-                if (this.txtTimeForStopBeeping.Text.Trim() == "")
+                if (!int.TryParse(this.txtTimeForStopBeeping.Text.Trim(), out _))
                 {
                     this.txtTimeForStopBeeping.Text = "1";
                     return;

@@ -192,9 +192,13 @@ namespace BRITETO.Tests
                     }
                     Ui.Get<TextBox>(ad, "txtADF").Text = "";
                     Ui.Run(() => Ui.Click(ad, "btnWrite"), Ui.Answer(texts));
+                    Ui.Get<CheckBox>(ad, "checkADF").Checked = false;
+                    Ui.Run(() => Ui.Click(ad, "btnWrite"), Ui.Answer(texts));
                     Ui.Run(() => Ui.Click(ad, "btnBootModeZH"), Ui.Answer(texts));
                     Ui.Run(() => Ui.Click(ad, "btnBootModeUS"), Ui.Answer(texts));
                     Ui.Get<RadioButton>(ad, "rdoOpenSounding").Checked = true;
+                    Ui.Get<TextBox>(ad, "txtBeepingTime").Text = "3.";
+                    Assert.Equal("1", Ui.Get<TextBox>(ad, "txtBeepingTime").Text);
                     Ui.Get<TextBox>(ad, "txtBeepingTime").Text = "3";
                     Ui.Run(() => Ui.Click(ad, "btnSetting"), Ui.Answer(texts));
                     Ui.Get<RadioButton>(ad, "rdoClsoeSounding").Checked = true;
@@ -207,7 +211,7 @@ namespace BRITETO.Tests
                 Assert.True(standIn.Saw("12 28 41 02 00 62 01") && standIn.Saw("12 28 41 02 00 62 00"), standIn.Log);
                 Assert.True(standIn.Saw("12 28 41 05 00 61 64 01 03 01") && standIn.Saw("12 28 41 02 00 61 00"), standIn.Log);
             }
-            Assert.Equal(new[] { MyResources.is_tInRange, MyResources.is_tInRange, MyResources.writeADValveSuccess, string.Format(MyResources.can_tBeNull, "ADF"),
+            Assert.Equal(new[] { MyResources.is_tInRange, MyResources.is_tInRange, MyResources.writeADValveSuccess, string.Format(MyResources.can_tBeNull, "ADF"), MyResources.is_tInRange,
                 MyResources.chineseBootModeSuccess, MyResources.englishBootModeSuccess, MyResources.openCuttedSoundingSuccess, MyResources.closeCuttedSoundingSuccess }, texts);
         }
 
