@@ -192,6 +192,7 @@ namespace BRITETO.Printer.FunctionTest
                 }
                 this.printer.OpenPort();
                 this.printer.WriteData(bytes, bytes.Length);
+                this.printer.ClosePort();
             }
             ShellExecute(IntPtr.Zero, new StringBuilder("Open"), new StringBuilder("Dfu Update Tool"), new StringBuilder(""), new StringBuilder(Environment.CurrentDirectory + @"\FWUpdate\"), 1);
         }
@@ -533,7 +534,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             else
             {
-                this.chineseToolStripMenuItem.Visible = true;
+                this.choiceToolStripMenuItem.Visible = true;
             }
             if (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPRINT G80") != -1)
             {
@@ -574,10 +575,10 @@ namespace BRITETO.Printer.FunctionTest
         private void DataReceivedAction(byte[] data)
         {
             byte[] targetArray = new byte[0x10];
-            int count = this.currentPort.ReadData(targetArray, 0, 0x10);
+            int count = 0;
             if ((data == null) || (data.Length == 0))
             {
-                this.currentPort.ReadData(targetArray, 0, 0x10);
+                count = this.currentPort.ReadData(targetArray, 0, 0x10);
                 data = new byte[count];
                 for (int i = 0; i < count; i++)
                 {
@@ -791,7 +792,7 @@ namespace BRITETO.Printer.FunctionTest
                                 // closes.
                                 if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                                 {
-                                    if (this.printer.IsPortOpen)
+                                    if (!this.printer.IsPortOpen)
                                     {
                                         this.printer.OpenPort();
                                     }
@@ -807,7 +808,7 @@ namespace BRITETO.Printer.FunctionTest
                                 sn.ShowDialog();
                                 if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                                 {
-                                    if (this.printer.IsPortOpen)
+                                    if (!this.printer.IsPortOpen)
                                     {
                                         this.printer.OpenPort();
                                     }
@@ -842,7 +843,7 @@ namespace BRITETO.Printer.FunctionTest
                                 // wrapped around the parameter dialog.
                                 if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                                 {
-                                    if (this.printer.IsPortOpen)
+                                    if (!this.printer.IsPortOpen)
                                     {
                                         this.printer.OpenPort();
                                     }
@@ -855,7 +856,7 @@ namespace BRITETO.Printer.FunctionTest
                                 _sm_l.ShowDialog();
                                 if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                                 {
-                                    if (this.printer.IsPortOpen)
+                                    if (!this.printer.IsPortOpen)
                                     {
                                         this.printer.OpenPort();
                                     }
@@ -954,7 +955,7 @@ namespace BRITETO.Printer.FunctionTest
                             // counter dialog.
                             if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                             {
-                                if (this.printer.IsPortOpen)
+                                if (!this.printer.IsPortOpen)
                                 {
                                     this.printer.OpenPort();
                                 }
@@ -966,7 +967,7 @@ namespace BRITETO.Printer.FunctionTest
                             counter.ShowDialog();
                             if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                             {
-                                if (this.printer.IsPortOpen)
+                                if (!this.printer.IsPortOpen)
                                 {
                                     this.printer.OpenPort();
                                 }
@@ -1253,13 +1254,12 @@ namespace BRITETO.Printer.FunctionTest
                                         {
                                             this.currentPort.WriteData(buffer13, 0, buffer13.Length);
                                             // After the pulses it waits 140 ms and then asks for
-                                            // status again. This second check tests the whole
-                                            // byte, not only bit 0. Any nonzero reply reports "not
-                                            // opened", and only a zero reply reports "opened".
+                                            // status again. Bit 0 set still reports "not opened",
+                                            // and bit 0 clear reports "opened".
                                             Thread.Sleep(140);
                                             this.currentPort.WriteData(buffer11, 0, buffer11.Length);
                                             this.currentPort.ReadData(buffer12, 0, buffer12.Length);
-                                            flag2 = ((buffer12[0] != 0) ? true : false);
+                                            flag2 = (((byte)(buffer12[0] & 1)) > 0);
                                             if (!flag2)
                                             {
                                                 MessageBox.Show(MyResources.cashDrawerIsOpened);
