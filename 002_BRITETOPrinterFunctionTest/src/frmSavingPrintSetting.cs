@@ -197,6 +197,14 @@ namespace BRITETO.Printer.FunctionTest
         {
             try
             {
+                // A combo left unselected (ReadSetting stopped early) would go out as 0xFF, so
+                // nothing is sent until all five are chosen.
+                if (this.cmbMoreTopSpace.SelectedIndex < 0 || this.cmbMoreBottonSpace.SelectedIndex < 0 || this.cmbVerticalSpacingSaving.SelectedIndex < 0
+                    || this.cmbNewLineSaving.SelectedIndex < 0 || this.cmbHeightOfBarcode.SelectedIndex < 0)
+                {
+                    MessageBox.Show(MyResources.SavingSettingError);
+                    return;
+                }
                 // The buffer is 10 bytes so it can be reused for the 9-byte closing command. Only
                 // the first 8 bytes are sent here.
                 byte[] cmd1 = new byte[10];
@@ -217,9 +225,7 @@ namespace BRITETO.Printer.FunctionTest
                 cmd[4] = 0x00;
                 cmd[5] = 0x05;//节省纸张设置
                 cmd[6] = 0x65;
-                // Each setting goes out as its combo index in one byte, followed by 0x00. With no
-                // selection SelectedIndex is -1 and the cast sends 0xFF. This happens when
-                // ReadSetting stopped early.
+                // Each setting goes out as its combo index in one byte, followed by 0x00.
                 cmd[7] = (byte)this.cmbMoreTopSpace.SelectedIndex;
                 cmd[8] = 0x00;
                 cmd[9] = 0x66;
