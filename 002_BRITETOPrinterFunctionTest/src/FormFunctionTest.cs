@@ -519,7 +519,7 @@ namespace BRITETO.Printer.FunctionTest
             {
                 this.btnUSBSetting.Visible = false;
             }
-            if (GlobalConst.gakgsi.IndexOf(this.strPrinterName) != -1)
+            if (GlobalConst.DT230_Serial.IndexOf(this.strPrinterName) != -1)
             {
                 this.button1.Visible = true;
                 this.SetBtnPosi(this.button1, false);

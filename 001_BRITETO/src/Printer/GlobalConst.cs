@@ -202,7 +202,7 @@ namespace BRITETO.Printer
 
         public static string TP582G_Serial = ",TP582G,";
 
-        public static string gakgsi = ",DT-230,";
+        public static string DT230_Serial = ",DT-230,";
 
         public static string TP80B_Serial = ",TP80B,TP80BE,";
 
