@@ -591,16 +591,16 @@ namespace BRITETO.Printer.FunctionTest
             }
             else
             {
-                byte[] buffer2 = new byte[this.dataReceived.Length + data.Length];
+                byte[] combined = new byte[this.dataReceived.Length + data.Length];
                 for (int index = 0; index < this.dataReceived.Length; index++)
                 {
-                    buffer2[index] = this.dataReceived[index];
+                    combined[index] = this.dataReceived[index];
                 }
                 for (int j = 0; j < data.Length; j++)
                 {
-                    buffer2[this.dataReceived.Length + j] = data[j];
+                    combined[this.dataReceived.Length + j] = data[j];
                 }
-                this.dataReceived = buffer2;
+                this.dataReceived = combined;
             }
         }
 
@@ -663,9 +663,9 @@ namespace BRITETO.Printer.FunctionTest
                             }
                             else
                             {
-                                FormPrintText2 text2 = new FormPrintText2(Program.isUS);
-                                text2.SetPrinter(this.printer);
-                                text2.ShowDialog();
+                                FormPrintText2 text = new FormPrintText2(Program.isUS);
+                                text.SetPrinter(this.printer);
+                                text.ShowDialog();
                             }
                         }
                         else if (sender == this.btnManageImage)
@@ -825,14 +825,14 @@ namespace BRITETO.Printer.FunctionTest
                             }
                             else
                             {
-                                frmSavingPrintSetting setting2 = new frmSavingPrintSetting();
-                                setting2.SetPrinter(this.printer);
-                                setting2.ShowDialog();
+                                frmSavingPrintSetting setting = new frmSavingPrintSetting();
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                             }
                         }
                         else if (sender == this.btnParameterSetting)
                         {
-                            byte[] buffer2;
+                            byte[] buffer;
                             // The dialog is chosen by substring matches on the full list text, and
                             // the first match wins. So "M250", "SM-L200" and "MPTEII" are checked
                             // before the M240 group. "M-1" also matches any name containing it,
@@ -847,66 +847,66 @@ namespace BRITETO.Printer.FunctionTest
                                     {
                                         this.printer.OpenPort();
                                     }
-                                    buffer2 = new byte[] { 0x1b, 0x1b, 0x80, 0 };
-                                    this.printer.WriteData(buffer2, 4);
+                                    buffer = new byte[] { 0x1b, 0x1b, 0x80, 0 };
+                                    this.printer.WriteData(buffer, 4);
                                 }
-                                FormSetting_SM_L300 _sm_l = new FormSetting_SM_L300(this.WhichProtocol);
-                                _sm_l.IsCustomer = this.isCustomer;
-                                _sm_l.SetPrinter(this.printer);
-                                _sm_l.ShowDialog();
+                                FormSetting_SM_L300 setting = new FormSetting_SM_L300(this.WhichProtocol);
+                                setting.IsCustomer = this.isCustomer;
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                                 if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
                                 {
                                     if (!this.printer.IsPortOpen)
                                     {
                                         this.printer.OpenPort();
                                     }
-                                    buffer2 = new byte[] { 0x1b, 0x1b, 0x80, 1 };
-                                    this.printer.WriteData(buffer2, 4);
+                                    buffer = new byte[] { 0x1b, 0x1b, 0x80, 1 };
+                                    this.printer.WriteData(buffer, 4);
                                 }
                             }
                             else if ((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("M240") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPT-II") != -1)|| (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("M-1") != -1))
                             {
-                                FormSetting_M240 _m = new FormSetting_M240();
-                                _m.IsCustomer = this.isCustomer;
-                                _m.SetPrinter(this.printer);
-                                _m.ShowDialog();
+                                FormSetting_M240 setting = new FormSetting_M240();
+                                setting.IsCustomer = this.isCustomer;
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                             }
                             else if ((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MLP2") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("M-5") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MLP58A") != -1))
                             {
-                                FormSetting_MLP2 _mlp = new FormSetting_MLP2();
-                                _mlp.IsCustomer = this.isCustomer;
-                                _mlp.SetPrinter(this.printer);
-                                _mlp.ShowDialog();
+                                FormSetting_MLP2 setting = new FormSetting_MLP2();
+                                setting.IsCustomer = this.isCustomer;
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                             }
                             else if ((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPT8") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("M-8") != -1))
                             {
-                                FormSetting_MPT8 _mpt = new FormSetting_MPT8();
-                                _mpt.IsCustomer = this.isCustomer;
-                                _mpt.SetPrinter(this.printer);
-                                _mpt.ShowDialog();
+                                FormSetting_MPT8 setting = new FormSetting_MPT8();
+                                setting.IsCustomer = this.isCustomer;
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                             }
                             else if (((((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MAX 58") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("PPTII-A(ETH)") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("PPTII-A") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("POS58A") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPRINT G58") != -1))
                             {
-                                FormDIPSettingPPTII_A ppnii_a = new FormDIPSettingPPTII_A();
-                                ppnii_a.SetPrinter(this.printer);
-                                ppnii_a.ShowDialog();
+                                FormDIPSettingPPTII_A setting = new FormDIPSettingPPTII_A();
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                             }
                             else
                             {
-                                FormSetting setting3 = new FormSetting();
-                                setting3.WhichProtocol = this.WhichProtocol;
-                                setting3.SetPrinter(this.printer);
-                                setting3.ShowDialog();
+                                FormSetting setting = new FormSetting();
+                                setting.WhichProtocol = this.WhichProtocol;
+                                setting.SetPrinter(this.printer);
+                                setting.ShowDialog();
                                 // Only the generic setting dialog writes a protocol back. The next
                                 // do_Click detects it again before using it.
-                                this.WhichProtocol = setting3.WhichProtocol;
+                                this.WhichProtocol = setting.WhichProtocol;
                             }
                         }
                         else if (sender == this.btnLabelStyleSetting)
                         {
-                            FormLabelStyleSetting setting4 = new FormLabelStyleSetting();
-                            setting4.SetPrinter(this.printer);
-                            setting4.ShowDialog();
+                            FormLabelStyleSetting setting = new FormLabelStyleSetting();
+                            setting.SetPrinter(this.printer);
+                            setting.ShowDialog();
                         }
                         else if (sender == this.btnSetPaperWidth)
                         {
@@ -950,7 +950,7 @@ namespace BRITETO.Printer.FunctionTest
                         }
                         else if (sender == this.btnMaintenanceCounter)
                         {
-                            byte[] buffer3;
+                            byte[] buffer;
                             // Same before/after Star frame pair, wrapped around the maintenance
                             // counter dialog.
                             if (GlobalConst.StarProtocol.IndexOf(this.strPrinterName) != -1)
@@ -959,8 +959,8 @@ namespace BRITETO.Printer.FunctionTest
                                 {
                                     this.printer.OpenPort();
                                 }
-                                buffer3 = new byte[] { 0x1b, 0x1b, 0x80, 0 };
-                                this.printer.WriteData(buffer3, 4);
+                                buffer = new byte[] { 0x1b, 0x1b, 0x80, 0 };
+                                this.printer.WriteData(buffer, 4);
                             }
                             FormMaintenanceCounter counter = new FormMaintenanceCounter();
                             counter.SetPrinter(this.printer);
@@ -971,8 +971,8 @@ namespace BRITETO.Printer.FunctionTest
                                 {
                                     this.printer.OpenPort();
                                 }
-                                buffer3 = new byte[] { 0x1b, 0x1b, 0x80, 1 };
-                                this.printer.WriteData(buffer3, 4);
+                                buffer = new byte[] { 0x1b, 0x1b, 0x80, 1 };
+                                this.printer.WriteData(buffer, 4);
                             }
                         }
                         else if (sender == this.btnDownloadWebPage)
@@ -991,23 +991,23 @@ namespace BRITETO.Printer.FunctionTest
                                 {
                                     this.printer.OpenPort();
                                 }
-                                byte[] buffer4 = new byte[] { 0x12, 0x52 };
-                                this.printer.WriteData(buffer4, buffer4.Length);
+                                byte[] buffer = new byte[] { 0x12, 0x52 };
+                                this.printer.WriteData(buffer, buffer.Length);
                                 MessageBox.Show(MyResources.sendCodeSuccess);
                             }
                         }
                         else if (sender == this.btnBlackMarkSetting)
                         {
-                            FormBlackMarkSetting setting5 = new FormBlackMarkSetting();
-                            setting5.SetPrinter(this.printer);
-                            setting5.IsFactory = this.isFactory;
-                            setting5.ShowDialog();
+                            FormBlackMarkSetting setting = new FormBlackMarkSetting();
+                            setting.SetPrinter(this.printer);
+                            setting.IsFactory = this.isFactory;
+                            setting.ShowDialog();
                         }
                         else if (sender == this.btnUSBSetting)
                         {
-                            FormUSBSetting setting6 = new FormUSBSetting();
-                            setting6.SetPrinter(this.printer);
-                            setting6.ShowDialog();
+                            FormUSBSetting setting = new FormUSBSetting();
+                            setting.SetPrinter(this.printer);
+                            setting.ShowDialog();
                         }
                         else
                         {
@@ -1023,7 +1023,7 @@ namespace BRITETO.Printer.FunctionTest
                             this.currentPort.OpenPort();
                             if (sender == this.btnBarcodeTest)
                             {
-                                byte[] buffer5;
+                                byte[] buffer;
                                 // Models not in IsbtnBarcodeTest use the printer object's barcode
                                 // helpers. Protocol 1 uses the TSC helper. Protocol 0 prints,
                                 // feeds 3 lines, and cuts only for models in the cut list. Any
@@ -1057,27 +1057,27 @@ namespace BRITETO.Printer.FunctionTest
                                     switch (this.WhichProtocol)
                                     {
                                         case 0:
-                                            buffer5 = new byte[] { 0x12, 0x57 };
+                                            buffer = new byte[] { 0x12, 0x57 };
                                             break;
 
                                         case 1:
-                                            buffer5 = new byte[] { 0x12, 0x57 };
+                                            buffer = new byte[] { 0x12, 0x57 };
                                             break;
 
                                         case 2:
-                                            buffer5 = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 2 };
+                                            buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 2 };
                                             break;
 
                                         default:
-                                            buffer5 = new byte[] { 0x12, 0x57 };
+                                            buffer = new byte[] { 0x12, 0x57 };
                                             break;
                                     }
-                                    this.currentPort.WriteData(buffer5, 0, buffer5.Length);
+                                    this.currentPort.WriteData(buffer, 0, buffer.Length);
                                 }
                             }
                             else if (sender == this.btnBlockPrint)
                             {
-                                byte[] buffer6;
+                                byte[] buffer;
                                 // Unlisted models print through the printer object. Listed models
                                 // get a raw command by protocol, and under protocol 0 the
                                 // OIsbtnBlockPrint list picks between two byte sequences.
@@ -1092,57 +1092,57 @@ namespace BRITETO.Printer.FunctionTest
                                         case 0:
                                             if (GlobalConst.OIsbtnBlockPrint.IndexOf(this.strPrinterName) == -1)
                                             {
-                                                buffer6 = new byte[] { 0x12, 0x56 };
+                                                buffer = new byte[] { 0x12, 0x56 };
                                             }
                                             else
                                             {
-                                                buffer6 = new byte[] { 0x1b, 0x1b, 4 };
+                                                buffer = new byte[] { 0x1b, 0x1b, 4 };
                                             }
                                             break;
 
                                         case 1:
-                                            buffer6 = new byte[] { 90, 90, 90, 68, 0x45, 0x4e, 0x53, 0x49, 0x54, 0x59, 0x54, 0x53, 0x54, 13, 10 };
+                                            buffer = new byte[] { 90, 90, 90, 68, 0x45, 0x4e, 0x53, 0x49, 0x54, 0x59, 0x54, 0x53, 0x54, 13, 10 };
                                             break;
 
                                         case 2:
-                                            buffer6 = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 1 };
+                                            buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 1 };
                                             break;
 
                                         default:
-                                            buffer6 = new byte[] { 0x12, 0x56 };
+                                            buffer = new byte[] { 0x12, 0x56 };
                                             break;
                                     }
-                                    this.currentPort.WriteData(buffer6, 0, buffer6.Length);
+                                    this.currentPort.WriteData(buffer, 0, buffer.Length);
                                 }
                             }
                             else if (sender == this.btnCharacterTest)
                             {
-                                byte[] buffer7;
+                                byte[] buffer;
                                 // Protocols 0 and 1 and the default send identical bytes, and only
                                 // protocol 2 has its own sequence.
                                 switch (this.WhichProtocol)
                                 {
                                     case 0:
-                                        buffer7 = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
+                                        buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
                                         break;
 
                                     case 1:
-                                        buffer7 = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
+                                        buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
                                         break;
 
                                     case 2:
-                                        buffer7 = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 1 };
+                                        buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 1 };
                                         break;
 
                                     default:
-                                        buffer7 = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
+                                        buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
                                         break;
                                 }
-                                this.currentPort.WriteData(buffer7, 0, buffer7.Length);
+                                this.currentPort.WriteData(buffer, 0, buffer.Length);
                             }
                             else if (sender == this.btnCodePageTest)
                             {
-                                byte[] buffer8;
+                                byte[] buffer;
                                 // Unlisted models open the code page dialog, but only under
                                 // protocol 0. The dialog gets two flags: whether the model is in
                                 // the cut list and whether it is in the Use58mm list. Listed
@@ -1162,7 +1162,7 @@ namespace BRITETO.Printer.FunctionTest
                                 switch (this.WhichProtocol)
                                 {
                                     case 0:
-                                        buffer8 = new byte[] { 0x12, 0x30 };
+                                        buffer = new byte[] { 0x12, 0x30 };
                                         break;
 
                                     case 1:
@@ -1170,24 +1170,24 @@ namespace BRITETO.Printer.FunctionTest
                                         return;
 
                                     case 2:
-                                        buffer8 = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 4 };
+                                        buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 4 };
                                         break;
 
                                     default:
-                                        buffer8 = new byte[] { 0x12, 0x30 };
+                                        buffer = new byte[] { 0x12, 0x30 };
                                         break;
                                 }
-                                this.currentPort.WriteData(buffer8, 0, buffer8.Length);
+                                this.currentPort.WriteData(buffer, 0, buffer.Length);
                             }
                             else if (sender == this.btnCutPaper10Times)
                             {
                                 // Sends the same 4 bytes ten times with 1 s between them. The loop
                                 // runs on the UI thread, so the form stops responding for about 10
                                 // seconds.
-                                byte[] buffer9 = new byte[] { 0x1d, 0x56, 0x42, 1 };
+                                byte[] buffer = new byte[] { 0x1d, 0x56, 0x42, 1 };
                                 for (int i = 0; i < 10; i++)
                                 {
-                                    this.currentPort.WriteData(buffer9, 0, 4);
+                                    this.currentPort.WriteData(buffer, 0, 4);
                                     Thread.Sleep(1000);
                                 }
                             }
@@ -1197,28 +1197,28 @@ namespace BRITETO.Printer.FunctionTest
                                 {
                                     this.currentPort.OpenPort();
                                 }
-                                byte[] buffer10 = null;
+                                byte[] buffer = null;
                                 // Protocols 0 and the default share a sequence. Protocol 1 sends a
                                 // text line ending in CR LF, and protocol 2 has its own sequence.
                                 switch (this.WhichProtocol)
                                 {
                                     case 0:
-                                        buffer10 = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 2 };
+                                        buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 2 };
                                         break;
 
                                     case 1:
-                                        buffer10 = new byte[] { 0x53, 0x45, 0x4c, 70, 0x54, 0x45, 0x53, 0x54, 13, 10 };
+                                        buffer = new byte[] { 0x53, 0x45, 0x4c, 70, 0x54, 0x45, 0x53, 0x54, 13, 10 };
                                         break;
 
                                     case 2:
-                                        buffer10 = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 0 };
+                                        buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 0 };
                                         break;
 
                                     default:
-                                        buffer10 = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 2 };
+                                        buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 2 };
                                         break;
                                 }
-                                this.currentPort.WriteData(buffer10, 0, buffer10.Length);
+                                this.currentPort.WriteData(buffer, 0, buffer.Length);
                             }
                             else if (sender == this.btnMonyBoxTest)
                             {
@@ -1233,34 +1233,34 @@ namespace BRITETO.Printer.FunctionTest
                                     // decides whether pulses are sent. For example, a reply of
                                     // 0x01 sends the pulse bytes, while a reply of 0x02 reports
                                     // the drawer as opened and sends nothing.
-                                    bool flag2;
-                                    byte[] buffer11 = new byte[] { 0x1d, 0x72, 2 };
-                                    byte[] buffer12 = new byte[1] { 1 };
-                                    byte[] buffer13 = new byte[] { 0x1b, 0x70, 0, 0x80, 0x80, 0x1b, 0x70, 1, 0x80, 0x80 };
+                                    bool drawerClosed;
+                                    byte[] statusRequest = new byte[] { 0x1d, 0x72, 2 };
+                                    byte[] status = new byte[1] { 1 };
+                                    byte[] pulses = new byte[] { 0x1b, 0x70, 0, 0x80, 0x80, 0x1b, 0x70, 1, 0x80, 0x80 };
                                     // Models in LPQ_Serial get the pulse bytes with no status
                                     // exchange, and a fixed message follows without any reply
                                     // being read.
                                     if (GlobalConst.LPQ_Serial.Contains(this.strPrinterName))
                                     {
-                                        this.currentPort.WriteData(buffer13, 0, buffer13.Length);
+                                        this.currentPort.WriteData(pulses, 0, pulses.Length);
                                         MessageBox.Show("开钱箱指令已发送!");
                                     }
                                     else
                                     {
-                                        this.currentPort.WriteData(buffer11, 0, buffer11.Length);
-                                        this.currentPort.ReadData(buffer12, 0, buffer12.Length);
-                                        flag2 = (((byte)(buffer12[0] & 1)) > 0);
-                                        if (flag2)
+                                        this.currentPort.WriteData(statusRequest, 0, statusRequest.Length);
+                                        this.currentPort.ReadData(status, 0, status.Length);
+                                        drawerClosed = (((byte)(status[0] & 1)) > 0);
+                                        if (drawerClosed)
                                         {
-                                            this.currentPort.WriteData(buffer13, 0, buffer13.Length);
+                                            this.currentPort.WriteData(pulses, 0, pulses.Length);
                                             // After the pulses it waits 140 ms and then asks for
                                             // status again. Bit 0 set still reports "not opened",
                                             // and bit 0 clear reports "opened".
                                             Thread.Sleep(140);
-                                            this.currentPort.WriteData(buffer11, 0, buffer11.Length);
-                                            this.currentPort.ReadData(buffer12, 0, buffer12.Length);
-                                            flag2 = (((byte)(buffer12[0] & 1)) > 0);
-                                            if (!flag2)
+                                            this.currentPort.WriteData(statusRequest, 0, statusRequest.Length);
+                                            this.currentPort.ReadData(status, 0, status.Length);
+                                            drawerClosed = (((byte)(status[0] & 1)) > 0);
+                                            if (!drawerClosed)
                                             {
                                                 MessageBox.Show(MyResources.cashDrawerIsOpened);
                                             }
@@ -1547,22 +1547,22 @@ namespace BRITETO.Printer.FunctionTest
             else
             {
                 this.btnDIPSetting.Visible = false;
-                int num4 = this.btnFontDownload.Left;
-                int num5 = this.btnCodeTableSetting.Top;
+                int x = this.btnFontDownload.Left;
+                int y = this.btnCodeTableSetting.Top;
                 if (GlobalConst.IsbtnParameterSetting.IndexOf(this.strPrinterName) != -1)
                 {
-                    this.btnParameterSetting.Left = num4;
-                    this.btnParameterSetting.Top = num5;
+                    this.btnParameterSetting.Left = x;
+                    this.btnParameterSetting.Top = y;
                 }
                 if (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("ELGIN") != -1)
                 {
-                    this.btnLabelStyleSetting.Left = num4;
-                    this.btnLabelStyleSetting.Top = num5;
+                    this.btnLabelStyleSetting.Left = x;
+                    this.btnLabelStyleSetting.Top = y;
                 }
                 if ((((((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("DT") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("TP80") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("POS80") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPRINT G80") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MAX80X") != -1)))
                 {
-                    this.btnSellPrint.Left = num4;
-                    this.btnSellPrint.Top = num5;
+                    this.btnSellPrint.Left = x;
+                    this.btnSellPrint.Top = y;
                     this.btnEthernetSetting.Left = this.btnManageImage.Left;
                     this.btnEthernetSetting.Top = this.btnCodeTableSetting.Top + left;
                 }
