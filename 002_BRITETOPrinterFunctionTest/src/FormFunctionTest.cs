@@ -59,8 +59,7 @@ namespace BRITETO.Printer.FunctionTest
         private Button button1;
         private Button btnUSBSetting;
         /// <summary>
-        /// The switches in do_Click test the literals 0, 1 and 2, which line up with these
-        /// constants.
+        /// Values of WhichProtocol, as the printer's protocol detection returns them.
         /// </summary>
         private const int ESC_PROTOCOL = 0;
         private const int TSC_PROTOCOL = 1;
@@ -85,12 +84,12 @@ namespace BRITETO.Printer.FunctionTest
         /// Grid layout values used by SetBtnPosi: a row height of 46 px, a first column at 27 px, a
         /// top margin of 10 px and a second column at 240 px.
         /// </summary>
-        private int intBtnHight = 0x2e;
+        private int intBtnHight = 46;
         private int intBtnSettingIdx;
         private int intBtnTestIdx;
-        private int intLeft = 0x1b;
+        private int intLeft = 27;
         private int intTop = 10;
-        private int intTwoLeft = 0xf0;
+        private int intTwoLeft = 240;
         private ToolStripMenuItem PortugueseToolStripMenuItem;
         private ToolStripMenuItem aboutToolStripMenuItem;
         private ToolStripMenuItem chineseToolStripMenuItem;
@@ -145,10 +144,10 @@ namespace BRITETO.Printer.FunctionTest
         {
             if ((args != null) && (args.Length > 0))
             {
-                this.isFactory = Program.ProgramType == "-Factory";
-                this.isTechnical = Program.ProgramType == "-Technical";
-                this.isCustomer = Program.ProgramType == "-Customer";
-                this.isRAD = Program.ProgramType == "-RAD";
+                this.isFactory = Program.ProgramType == Program.FACTORY;
+                this.isTechnical = Program.ProgramType == Program.TECHNICAL;
+                this.isCustomer = Program.ProgramType == Program.CUSTOMER;
+                this.isRAD = Program.ProgramType == Program.RAD;
             }
         }
 
@@ -358,7 +357,7 @@ namespace BRITETO.Printer.FunctionTest
                 // Beyond the model list, this button is offered only to the -Factory, -RAD and
                 // -Technical program types. The ID/SN, CLS, counter and web page buttons further
                 // down are limited to -Factory and -RAD.
-                if ((((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD")) || (Program.ProgramType == "-Technical")))
+                if ((((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD)) || (Program.ProgramType == Program.TECHNICAL)))
                 {
                     this.btnSetingAD.Visible = true;
                     this.SetBtnPosi(this.btnSetingAD, false);
@@ -370,7 +369,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             if (GlobalConst.NIsbtnHardwareInfo.IndexOf(this.strPrinterName) == -1)
             {
-                if ((((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD")) || (Program.ProgramType == "-Technical")))
+                if ((((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD)) || (Program.ProgramType == Program.TECHNICAL)))
                 {
                     this.btnHardwareInfo.Visible = true;
                     this.SetBtnPosi(this.btnHardwareInfo, false);
@@ -382,7 +381,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             if (GlobalConst.NIsButtonIDSN.IndexOf(this.strPrinterName) == -1)
             {
-                if ((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD"))
+                if ((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD))
                 {
                     this.ButtonIDSN.Visible = true;
                     this.SetBtnPosi(this.ButtonIDSN, false);
@@ -457,7 +456,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             if (GlobalConst.IsbtnCLSLearnFlag.IndexOf(this.strPrinterName) != -1)
             {
-                if ((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD"))
+                if ((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD))
                 {
                     this.btnCLSLearnFlag.Visible = true;
                     this.SetBtnPosi(this.btnCLSLearnFlag, false);
@@ -469,7 +468,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             if (GlobalConst.IsbtnMaintenanceCounter.IndexOf(this.strPrinterName) != -1)
             {
-                if ((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD"))
+                if ((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD))
                 {
                     this.btnMaintenanceCounter.Visible = true;
                     this.SetBtnPosi(this.btnMaintenanceCounter, false);
@@ -481,7 +480,7 @@ namespace BRITETO.Printer.FunctionTest
             }
             if (GlobalConst.IsbtnDownloadWebPage.IndexOf(this.strPrinterName) != -1)
             {
-                if ((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD"))
+                if ((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD))
                 {
                     //如果是这些类型的打印机，则显示下载网页按钮
                     this.btnDownloadWebPage.Visible = true;
@@ -985,7 +984,7 @@ namespace BRITETO.Printer.FunctionTest
                             // The restore bytes are sent only when the user confirms and the
                             // protocol value is 0. For any other protocol, the confirmation dialog
                             // closes with nothing sent.
-                            if ((MessageBox.Show(MyResources.RestoreFactorySetting, MyResources.note, MessageBoxButtons.YesNo) == DialogResult.Yes) && (this.WhichProtocol == 0))
+                            if ((MessageBox.Show(MyResources.RestoreFactorySetting, MyResources.note, MessageBoxButtons.YesNo) == DialogResult.Yes) && (this.WhichProtocol == ESC_PROTOCOL))
                             {
                                 if (!this.printer.IsPortOpen)
                                 {
@@ -1035,11 +1034,11 @@ namespace BRITETO.Printer.FunctionTest
                                     {
                                         return;
                                     }
-                                    if (1 == this.WhichProtocol)
+                                    if (TSC_PROTOCOL == this.WhichProtocol)
                                     {
                                         this.printer.btnBarcodeTestTSCCode();
                                     }
-                                    else if (this.WhichProtocol == 0)
+                                    else if (this.WhichProtocol == ESC_PROTOCOL)
                                     {
                                         this.printer.btnBarcodeTestCode();
                                         this.printer.FeedLine(3);
@@ -1056,15 +1055,15 @@ namespace BRITETO.Printer.FunctionTest
                                     // and only protocol 2 differs.
                                     switch (this.WhichProtocol)
                                     {
-                                        case 0:
+                                        case ESC_PROTOCOL:
                                             buffer = new byte[] { 0x12, 0x57 };
                                             break;
 
-                                        case 1:
+                                        case TSC_PROTOCOL:
                                             buffer = new byte[] { 0x12, 0x57 };
                                             break;
 
-                                        case 2:
+                                        case STAR_PROTOCOL:
                                             buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 2 };
                                             break;
 
@@ -1089,7 +1088,7 @@ namespace BRITETO.Printer.FunctionTest
                                 {
                                     switch (this.WhichProtocol)
                                     {
-                                        case 0:
+                                        case ESC_PROTOCOL:
                                             if (GlobalConst.OIsbtnBlockPrint.IndexOf(this.strPrinterName) == -1)
                                             {
                                                 buffer = new byte[] { 0x12, 0x56 };
@@ -1100,11 +1099,11 @@ namespace BRITETO.Printer.FunctionTest
                                             }
                                             break;
 
-                                        case 1:
+                                        case TSC_PROTOCOL:
                                             buffer = new byte[] { 90, 90, 90, 68, 0x45, 0x4e, 0x53, 0x49, 0x54, 0x59, 0x54, 0x53, 0x54, 13, 10 };
                                             break;
 
-                                        case 2:
+                                        case STAR_PROTOCOL:
                                             buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 1 };
                                             break;
 
@@ -1122,15 +1121,15 @@ namespace BRITETO.Printer.FunctionTest
                                 // protocol 2 has its own sequence.
                                 switch (this.WhichProtocol)
                                 {
-                                    case 0:
+                                    case ESC_PROTOCOL:
                                         buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
                                         break;
 
-                                    case 1:
+                                    case TSC_PROTOCOL:
                                         buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 3 };
                                         break;
 
-                                    case 2:
+                                    case STAR_PROTOCOL:
                                         buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 1 };
                                         break;
 
@@ -1149,7 +1148,7 @@ namespace BRITETO.Printer.FunctionTest
                                 // models instead get a raw command, and protocol 1 is refused.
                                 if (GlobalConst.IsbtnCodePageTest.IndexOf(this.strPrinterName) == -1)
                                 {
-                                    if (this.WhichProtocol != 0)
+                                    if (this.WhichProtocol != ESC_PROTOCOL)
                                     {
                                         MessageBox.Show(MyResources.NoTSCFunction);
                                         return;
@@ -1161,15 +1160,15 @@ namespace BRITETO.Printer.FunctionTest
                                 }
                                 switch (this.WhichProtocol)
                                 {
-                                    case 0:
+                                    case ESC_PROTOCOL:
                                         buffer = new byte[] { 0x12, 0x30 };
                                         break;
 
-                                    case 1:
+                                    case TSC_PROTOCOL:
                                         MessageBox.Show(MyResources.NoTSCFunction);
                                         return;
 
-                                    case 2:
+                                    case STAR_PROTOCOL:
                                         buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 4 };
                                         break;
 
@@ -1202,15 +1201,15 @@ namespace BRITETO.Printer.FunctionTest
                                 // text line ending in CR LF, and protocol 2 has its own sequence.
                                 switch (this.WhichProtocol)
                                 {
-                                    case 0:
+                                    case ESC_PROTOCOL:
                                         buffer = new byte[] { 0x1d, 40, 0x41, 2, 0, 0, 2 };
                                         break;
 
-                                    case 1:
+                                    case TSC_PROTOCOL:
                                         buffer = new byte[] { 0x53, 0x45, 0x4c, 70, 0x54, 0x45, 0x53, 0x54, 13, 10 };
                                         break;
 
-                                    case 2:
+                                    case STAR_PROTOCOL:
                                         buffer = new byte[] { 0x1d, 0x1e, 0x7b, 0x7d, 0 };
                                         break;
 
@@ -1442,10 +1441,9 @@ namespace BRITETO.Printer.FunctionTest
         /// </summary>
         private void SetFunctionVisible()
         {
-            int left = 0x2e;
             // Same comma-terminated model key as in CheckButtonRightsByPrinterType.
             this.strPrinterName = this.ucPrinterListWithConfigure1.lstPrinter.Text.Split(new char[] { '|' })[0].Trim() + ",";
-            if ((Program.ProgramType == "-Factory") || (Program.ProgramType == "-RAD"))
+            if ((Program.ProgramType == Program.FACTORY) || (Program.ProgramType == Program.RAD))
             {
                 this.ButtonIDSN.Visible = true;
                 this.btnHardwareInfo.Visible = true;
@@ -1493,10 +1491,10 @@ namespace BRITETO.Printer.FunctionTest
                 if (((((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MAX 58") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("PPTII-A(ETH)") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("PPTII-A") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("POS58A") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPRINT G58") != -1))
                 {
                     this.btnParameterSetting.Left = this.btnManageImage.Left;
-                    this.btnParameterSetting.Top = this.btnHardwareInfo.Top + left;
+                    this.btnParameterSetting.Top = this.btnHardwareInfo.Top + this.intBtnHight;
                 }
             }
-            else if (Program.ProgramType == "-Technical")
+            else if (Program.ProgramType == Program.TECHNICAL)
             {
                 int x = this.btnFontDownload.Left;
                 int y = this.btnHardwareInfo.Top;
@@ -1519,7 +1517,7 @@ namespace BRITETO.Printer.FunctionTest
                     this.btnSellPrint.Top = y;
                     this.btnEthernetSetting.Left = this.btnManageImage.Left;
                     // Two row offsets: 46 + 46 = 92 px below the code table button.
-                    this.btnEthernetSetting.Top = (this.btnCodeTableSetting.Top + left) + left;
+                    this.btnEthernetSetting.Top = (this.btnCodeTableSetting.Top + this.intBtnHight) + this.intBtnHight;
                 }
                 if (((((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MAX 58") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("PPTII-A(ETH)") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("PPTII-A") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("POS58A") != -1)) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPRINT G58") != -1))
                 {
@@ -1564,7 +1562,7 @@ namespace BRITETO.Printer.FunctionTest
                     this.btnSellPrint.Left = x;
                     this.btnSellPrint.Top = y;
                     this.btnEthernetSetting.Left = this.btnManageImage.Left;
-                    this.btnEthernetSetting.Top = this.btnCodeTableSetting.Top + left;
+                    this.btnEthernetSetting.Top = this.btnCodeTableSetting.Top + this.intBtnHight;
                 }
                 if ((this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("MPT8") != -1) || (this.ucPrinterListWithConfigure1.lstPrinter.Text.IndexOf("M-8") != -1))
                 {
