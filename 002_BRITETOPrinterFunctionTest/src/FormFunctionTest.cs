@@ -121,7 +121,6 @@ namespace BRITETO.Printer.FunctionTest
         public FormFunctionTest()
         {
             this.InitializeComponent();
-            Thread.CurrentThread.CurrentUICulture.Name.ToString();
             this.setResouresPrinter();
             // Cleared at startup. Only CurrentCulture sets it to true, right before closing, and
             // this form never reads it.
@@ -547,8 +546,7 @@ namespace BRITETO.Printer.FunctionTest
 
         private void chineseToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string culture = "zh-CN";
-            this.CurrentCulture(culture);
+            this.CurrentCulture("zh-CN");
         }
 
         /// <summary>
@@ -676,7 +674,6 @@ namespace BRITETO.Printer.FunctionTest
                             else
                             {
                                 FormManageImages images = new FormManageImages();
-                                selectedPrinterID.Trim();
                                 images.SetPrinter(this.printer, false, this.WhichProtocol);
                                 images.ShowDialog();
                             }
@@ -1153,7 +1150,7 @@ namespace BRITETO.Printer.FunctionTest
                                         MessageBox.Show(MyResources.NoTSCFunction);
                                         return;
                                     }
-                                    FormCodepageTestPrint print = new FormCodepageTestPrint((GlobalConst.IsbtnCutPaper10Times.IndexOf(this.strPrinterName) == -1) ? false : true, (GlobalConst.Use58mm.IndexOf(this.strPrinterName) == -1) ? false : true);
+                                    FormCodepageTestPrint print = new FormCodepageTestPrint(GlobalConst.IsbtnCutPaper10Times.IndexOf(this.strPrinterName) != -1, GlobalConst.Use58mm.IndexOf(this.strPrinterName) != -1);
                                     print.SetPrinter(this.printer);
                                     print.ShowDialog();
                                     return;
@@ -1248,7 +1245,7 @@ namespace BRITETO.Printer.FunctionTest
                                     {
                                         this.currentPort.WriteData(statusRequest, 0, statusRequest.Length);
                                         this.currentPort.ReadData(status, 0, status.Length);
-                                        drawerClosed = (((byte)(status[0] & 1)) > 0);
+                                        drawerClosed = (status[0] & 1) > 0;
                                         if (drawerClosed)
                                         {
                                             this.currentPort.WriteData(pulses, 0, pulses.Length);
@@ -1258,7 +1255,7 @@ namespace BRITETO.Printer.FunctionTest
                                             Thread.Sleep(140);
                                             this.currentPort.WriteData(statusRequest, 0, statusRequest.Length);
                                             this.currentPort.ReadData(status, 0, status.Length);
-                                            drawerClosed = (((byte)(status[0] & 1)) > 0);
+                                            drawerClosed = (status[0] & 1) > 0;
                                             if (!drawerClosed)
                                             {
                                                 MessageBox.Show(MyResources.cashDrawerIsOpened);
@@ -1306,8 +1303,7 @@ namespace BRITETO.Printer.FunctionTest
 
         private void englishToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string culture = "en-US";
-            this.CurrentCulture(culture);
+            this.CurrentCulture("en-US");
         }
 
         /// <summary>
@@ -1322,8 +1318,7 @@ namespace BRITETO.Printer.FunctionTest
         {
             // The help window is chosen by the current UI culture name, such as "en-US", and is
             // opened non-modally.
-            string str = Thread.CurrentThread.CurrentUICulture.Name.ToString();
-            new FormPrinterTestHelp(str).Show();
+            new FormPrinterTestHelp(Thread.CurrentThread.CurrentUICulture.Name).Show();
         }
 
         /// <summary>
@@ -1616,14 +1611,12 @@ namespace BRITETO.Printer.FunctionTest
 
         private void SpaishToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string culture = "es-VE";
-            this.CurrentCulture(culture);
+            this.CurrentCulture("es-VE");
         }
 
         private void PortugueseToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            string culture = "pt-BR";
-            this.CurrentCulture(culture);
+            this.CurrentCulture("pt-BR");
         }
 
         private void aboutToolStripMenuItem_Click(object sender, EventArgs e)

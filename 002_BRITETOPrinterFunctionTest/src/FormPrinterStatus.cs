@@ -215,7 +215,7 @@ namespace BRITETO.Printer.FunctionTest
                 txtBoxPrinterStatus.Text += MyResources.noPaper + "\r\n";
             }
             // A zero reply sets none of the flags above, so only that value counts as normal.
-            printerIsNormal = (returnChars[0] == 0) ? true : false;
+            printerIsNormal = returnChars[0] == 0;
             if (printerIsNormal)
             {
                 txtBoxPrinterStatus.Text += MyResources.IsNormal + "\r\n";

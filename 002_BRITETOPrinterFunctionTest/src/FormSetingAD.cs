@@ -555,7 +555,6 @@ namespace BRITETO.Printer.FunctionTest
         }
         public bool isInRange(string txt)
         {
-            bool b=true;
             // All spaces are removed before parsing, and only 1–4094 passes. For example, "12 3"
             // gives 123 and passes, while "4095", "" and "abc" fail.
             txt = txt.Replace(" ", "");
@@ -564,7 +563,7 @@ namespace BRITETO.Printer.FunctionTest
             {
                 return false;
             }
-            return b;
+            return true;
         }
         private enum Action
         {
