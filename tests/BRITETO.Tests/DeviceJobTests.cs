@@ -8,7 +8,7 @@ using Xunit;
 
 namespace BRITETO.Tests
 {
-    /// <summary>The first commit's own device jobs, clicked in the main window with the stand-in on the port.</summary>
+    /// <summary>The main window's own device jobs, clicked with the stand-in on the port.</summary>
     public class DeviceJobTests
     {
         private static int Count(StandIn standIn, string text)
